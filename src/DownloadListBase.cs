@@ -1,0 +1,22 @@
+using SevenZip;
+using System.IO.Compression;
+
+namespace WUDownload
+{
+	public class DownloadListBase
+	{
+		public DownloadListBase()
+		{
+		}
+
+		public virtual UpdateList Download()
+		{
+			return null;
+		}
+
+		public virtual bool GetUpdateURL()
+		{
+			return false;
+		}
+	}
+}
