@@ -14,6 +14,7 @@ namespace WUDownload
 
             string fold = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Obsatra Corporation\Windows Updates Downloader");
             DirectoryInfo di = new DirectoryInfo(fold);
+            di.Create();
 
             // Files ending in -enu.ul load as UpdateList, any other .ul file as
             // LorrevelUpdateList, and every .xml file as WHDUpdateList.

@@ -36,6 +36,7 @@ namespace WUDownload
             // DownloadParameters.Current.
             cbCategory_CheckedChanged(null, null);
             cbForce_CheckedChanged(null, null);
+            cbServerTimes_CheckedChanged(null, null);
             txtURI_TextChanged(null, null);
             txtPort_TextChanged(null, null);
             txtUserName_TextChanged(null, null);
