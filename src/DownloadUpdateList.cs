@@ -171,7 +171,7 @@ namespace WUDownload
 
 		public override UpdateList Download()
 		{
-			string file = Download(this.FileName);
+			string file = Download(this.DownloadFileURL);
 			if (file.Length > 0)
 				return new UpdateList(new FileInfo(file));
 			else

@@ -18,6 +18,10 @@ namespace WUDownload.Tests
         public static readonly string DataHome = Path.Combine(Path.GetTempPath(), "wud-tests-" + Guid.NewGuid().ToString("N"));
         public static readonly string ListFolder;
         public static readonly string StubData;
+        /// <summary>
+        /// The stand-in that the program reaches through the default proxy.
+        /// </summary>
+        public static readonly StandIn Web;
 
         static App()
         {
@@ -29,6 +33,10 @@ namespace WUDownload.Tests
             while (!Directory.Exists(Path.Combine(dir, "stubs", "data")))
                 dir = Path.GetDirectoryName(dir);
             StubData = Path.Combine(dir, "stubs", "data");
+            Web = new StandIn();
+            System.Diagnostics.Process.Start("cert-sync", "--user \"" + Web.CA + "\"").WaitForExit();
+            // Mono's default proxy follows http_proxy.
+            Environment.SetEnvironmentVariable("http_proxy", Web.Address);
         }
 
         /// <summary>
@@ -48,6 +56,21 @@ namespace WUDownload.Tests
             foreach (string list in lists)
                 File.Copy(Path.Combine(StubData, list), Path.Combine(ListFolder, list));
             Settings.Default.Reset();
+        }
+
+        /// <summary>
+        /// Stores a copy of a list dated before the one that the stand-in holds.
+        /// </summary>
+        public static void StoreOld(string list)
+        {
+            string text = File.ReadAllText(Path.Combine(StubData, list));
+            text = System.Text.RegularExpressions.Regex.Replace(text, "(lastupdate|updated)=\"[^\"]*\"", "$1=\"2026/01/01\"");
+            File.WriteAllText(Path.Combine(ListFolder, list), text);
+        }
+
+        public static string[] Names(ComboBox combo)
+        {
+            return combo.Items.Cast<object>().Select(i => i.ToString()).ToArray();
         }
 
         /// <summary>
@@ -104,9 +127,10 @@ namespace WUDownload.Tests
         }
 
         /// <summary>
-        /// Answers the next modal window whose type name ends with typeName, as a user would.
+        /// Answers the next modal window whose type name ends with typeName, as a user would,
+        /// until the returned timer is disposed.
         /// </summary>
-        public static void OnDialog(string typeName, Action<Form> answer)
+        public static Timer OnDialog(string typeName, Action<Form> answer)
         {
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
@@ -118,6 +142,7 @@ namespace WUDownload.Tests
                 answer(dialog);
             };
             timer.Start();
+            return timer;
         }
 
         /// <summary>
