@@ -19,7 +19,7 @@ namespace WUDownload.Tests
             {
                 ComboBox combo = App.Get<ComboBox>(form, "cboUpdateList");
                 Assert.Equal(new[] { "Office 2013 X86 (2026-11-22)", "Windows 7 SP1 X64 English (2026-11-20)", "Windows 7 X64 (2026-11-25)" },
-                    combo.Items.Cast<object>().Select(i => i.ToString()));
+                    App.Names(combo));
                 Assert.Equal("Windows 7 X64 (2026-11-25)", combo.SelectedItem.ToString());
             }
         }

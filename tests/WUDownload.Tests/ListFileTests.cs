@@ -25,7 +25,7 @@ namespace WUDownload.Tests
                 });
                 App.Click(form, "btnManage_Click");
                 Assert.False(File.Exists(Path.Combine(App.ListFolder, "Windows7-x64.ul")));
-                Assert.Equal(new[] { "Office 2013 X86 (2026-11-22)", "Windows 7 SP1 X64 English (2026-11-20)" }, combo.Items.Cast<object>().Select(i => i.ToString()));
+                Assert.Equal(new[] { "Office 2013 X86 (2026-11-22)", "Windows 7 SP1 X64 English (2026-11-20)" }, App.Names(combo));
                 Assert.Equal(1, combo.SelectedIndex);
             }
         }
@@ -47,7 +47,7 @@ namespace WUDownload.Tests
                 Assert.True(File.Exists(Path.Combine(App.ListFolder, "Windows7-x64.xml")));
                 Assert.True(File.Exists(Path.Combine(App.ListFolder, "Office2013-x86.xml")));
                 Assert.Equal(new[] { "Office 2013 X86 (2026-11-22)", "Windows 7 SP1 X64 English (2026-11-20)", "Windows 7 X64 (2026-11-25)" },
-                    App.Get<ComboBox>(form, "cboUpdateList").Items.Cast<object>().Select(i => i.ToString()));
+                    App.Names(App.Get<ComboBox>(form, "cboUpdateList")));
             }
         }
     }
