@@ -28,7 +28,11 @@ namespace WUDownload.Tests
             // Mono takes the local application data folder and the settings from these.
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(DataHome, "data"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(DataHome, "config"));
-            ListFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Obsatra Corporation", "Windows Updates Downloader");
+            // The program makes its list folder under the local application data folder when
+            // it loads the lists; the tests take its path from there.
+            new UpdateLists(new ComboBox());
+            ListFolder = Directory.GetDirectories(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "*", SearchOption.AllDirectories)
+                .Single(d => Directory.GetDirectories(d).Length == 0);
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!Directory.Exists(Path.Combine(dir, "stubs", "data")))
                 dir = Path.GetDirectoryName(dir);

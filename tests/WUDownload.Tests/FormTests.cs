@@ -24,6 +24,18 @@ namespace WUDownload.Tests
             }
         }
 
+        [Fact]
+        public void FirstStartWithNoListFolderOpensWithAnEmptyList()
+        {
+            Directory.Delete(Path.GetDirectoryName(App.ListFolder), true);
+            Settings.Default.Reset();
+            using (WUForm form = App.Open())
+            {
+                Assert.Empty(App.Get<ComboBox>(form, "cboUpdateList").Items);
+                Assert.True(Directory.Exists(App.ListFolder));
+            }
+        }
+
         [Theory]
         [InlineData("Windows7-SP1-x64-enu.ul", "Security Updates (3)", "KB10001 Security Update [2026-10-13]", true)]
         [InlineData("Windows7-x64.ul", "Security Updates (3)", "KB20001 Security Update [2026-10-13]", true)]
@@ -140,9 +152,8 @@ namespace WUDownload.Tests
                 tree.SelectedNode = security.Nodes[0];
                 // Mono's shell execute on this machine never hands a URL on to xdg-open, so
                 // Process.Start fails there instead of opening the browser.
-                TargetInvocationException e = Record.Exception(() => App.Click(form, "tvUpdates_DoubleClick")) as TargetInvocationException;
-                if (e != null)
-                    Assert.Contains("Process.Start", e.InnerException.StackTrace);
+                TargetInvocationException e = Assert.IsType<TargetInvocationException>(Record.Exception(() => App.Click(form, "tvUpdates_DoubleClick")));
+                Assert.Contains("Process.Start", e.InnerException.StackTrace);
             }
         }
     }
