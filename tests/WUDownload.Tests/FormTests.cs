@@ -152,7 +152,7 @@ namespace WUDownload.Tests
                 tree.SelectedNode = security.Nodes[0];
                 // Mono's shell execute on this machine never hands a URL on to xdg-open, so
                 // Process.Start fails there instead of opening the browser.
-                TargetInvocationException e = Assert.IsType<TargetInvocationException>(Record.Exception(() => App.Click(form, "tvUpdates_DoubleClick")));
+                TargetInvocationException e = Assert.Throws<TargetInvocationException>(() => App.Click(form, "tvUpdates_DoubleClick"));
                 Assert.Contains("Process.Start", e.InnerException.StackTrace);
             }
         }
