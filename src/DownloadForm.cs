@@ -85,7 +85,7 @@ namespace WUDownload
 					if (FileSize >= 0)
 					{
 						FileSizeString = ConvertToSizeString(FileSize);
-						pbFileSize.Maximum = (int)FileSize;
+						pbFileSize.Maximum = (int)Math.Min(FileSize, int.MaxValue);
 					}
 					else
 					{

@@ -157,6 +157,10 @@ namespace WUDownload
 			catch(IOException)
 			{
 			}
+			catch(ArgumentOutOfRangeException)
+			{
+				// The page holds no post with attachments
+			}
 		}
 
 		string Download(string filename,string url,bool all)

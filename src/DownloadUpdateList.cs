@@ -219,6 +219,8 @@ namespace WUDownload
 						System.Collections.ObjectModel.ReadOnlyCollection<ZipArchiveEntry> entries = archive.Entries;
 
 						string UpdatePath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Obsatra Corporation\Windows Updates Downloader");
+						if (!Directory.Exists(UpdatePath))
+							Directory.CreateDirectory(UpdatePath);
 						string basePath = System.IO.Path.GetFullPath(UpdatePath);
 						if (!basePath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
 							basePath += System.IO.Path.DirectorySeparatorChar;

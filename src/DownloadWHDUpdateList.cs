@@ -114,35 +114,36 @@ namespace WUDownload
                     string basePath = Path.GetFullPath(folderpath).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)
                         + Path.DirectorySeparatorChar;
 
-                    SevenZipExtractor extractor = new SevenZipExtractor(archive);
-
-                    var fileNames = extractor.ArchiveFileNames;
-
-                    bool success = false;
-
-                    for (int i = 0; i < fileNames.Count; i++)
+                    using (SevenZipExtractor extractor = new SevenZipExtractor(archive))
                     {
-                        // Entry names are resolved against the target folder, and entries landing
-                        // outside it are skipped rather than written.
-                        var path = Path.GetFullPath(Path.Combine(folderpath, fileNames[i]));
+                        var fileNames = extractor.ArchiveFileNames;
 
-                        if (!path.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
-                            continue;
+                        bool success = false;
 
-                        // Each extracted file is truncated and overwritten. Extraction writes to
-                        // BaseStream, so the writer's encoding never touches the bytes.
-                        using (var fs = new StreamWriter(path, false, Encoding.ASCII))
+                        for (int i = 0; i < fileNames.Count; i++)
                         {
-                            extractor.ExtractFile(i, fs.BaseStream);
-                            success = true;
+                            // Entry names are resolved against the target folder, and entries landing
+                            // outside it are skipped rather than written.
+                            var path = Path.GetFullPath(Path.Combine(folderpath, fileNames[i]));
+
+                            if (!path.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
+                                continue;
+
+                            // Each extracted file is truncated and overwritten. Extraction writes to
+                            // BaseStream, so the writer's encoding never touches the bytes.
+                            using (var fs = new StreamWriter(path, false, Encoding.ASCII))
+                            {
+                                extractor.ExtractFile(i, fs.BaseStream);
+                                success = true;
+                            }
                         }
+
+                        response.Close();
+                        inStream.Close();
+                        archive.Close();
+
+                        return success;
                     }
-
-                    response.Close();
-                    inStream.Close();
-                    archive.Close();
-
-                    return success;
                 }
             }
             catch (WebException)

@@ -330,6 +330,10 @@ namespace WUDownload
             {
                 return false;
             }
+            catch (ArgumentOutOfRangeException)
+            {
+                return false;  // The post is not in the page that was read
+            }
         }
 
         /// <summary>

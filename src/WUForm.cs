@@ -221,6 +221,7 @@ namespace WUDownload
                                 if (newList != null)
                                 {
                                     cboUpdateList.Items[cboUpdateList.SelectedIndex] = newList;
+                                    list = newList;
                                 }
                             }
                         }
@@ -331,7 +332,7 @@ namespace WUDownload
 
         private void btnDownload_Click(object sender, EventArgs e)
         {
-            if (this.txtFolder.TextLength == 0)
+            if (this.txtFolder.TextLength == 0 || cboUpdateList.SelectedIndex < 0)
             {
                 return;
             }
@@ -585,8 +586,8 @@ namespace WUDownload
         private void ImportWHDList()
         {
             using (CenterDialog cd = new CenterDialog(this))
+            using (OpenFileDialog dlg = new OpenFileDialog())
             {
-                OpenFileDialog dlg = new OpenFileDialog();
                 dlg.Title = "Select WHD list";
                 dlg.AutoUpgradeEnabled = true;
                 dlg.Filter = "Lists(*.xml)|*.xml";

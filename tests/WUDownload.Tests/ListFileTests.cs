@@ -27,6 +27,22 @@ namespace WUDownload.Tests
                 Assert.False(File.Exists(Path.Combine(App.ListFolder, "Windows7-x64.ul")));
                 Assert.Equal(new[] { "Office 2013 X86 (2026-11-22)", "Windows 7 SP1 X64 English (2026-11-20)" }, App.Names(combo));
                 Assert.Equal(1, combo.SelectedIndex);
+
+                // With every list removed, Download starts nothing.
+                App.Get<TextBox>(form, "txtFolder").Text = Path.Combine(App.DataHome, "none");
+                App.Get<CheckBox>(form, "cbProduct").Checked = true;
+                App.OnDialog("ManageLists", dialog =>
+                {
+                    CheckedListBox lists = App.Get<CheckedListBox>(dialog, "clbLists");
+                    for (int i = 0; i < lists.Items.Count; i++)
+                        lists.SetItemChecked(i, true);
+                    App.Get<Button>(dialog, "btnRemove").PerformClick();
+                    App.Get<Button>(dialog, "btnClose").PerformClick();
+                });
+                App.Click(form, "btnManage_Click");
+                Assert.Empty(combo.Items);
+                App.Click(form, "btnDownload_Click");
+                Assert.Empty(Application.OpenForms.OfType<DownloadForm>());
             }
         }
 

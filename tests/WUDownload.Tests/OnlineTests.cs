@@ -25,6 +25,8 @@ namespace WUDownload.Tests
                 App.SystemCommand(form, existing);
                 Assert.Equal(File.ReadAllText(Path.Combine(App.StubData, stored)), File.ReadAllText(Path.Combine(App.ListFolder, stored)));
                 Assert.False(File.Exists(Path.Combine(App.ListFolder, other)));
+                // A download makes the list folder again if it has gone meanwhile.
+                Directory.Delete(App.ListFolder, true);
                 App.SystemCommand(form, all);
                 Assert.True(File.Exists(Path.Combine(App.ListFolder, other)));
                 // Only the list server and forum items rebuild the combo.
@@ -54,6 +56,9 @@ namespace WUDownload.Tests
                 ComboBox combo = App.Get<ComboBox>(form, "cboUpdateList");
                 Assert.Equal(new[] { newName }, App.Names(combo));
                 Assert.Equal(newName, combo.Text);
+                // The tree shows the fetched list's items.
+                TreeView tree = App.Get<TreeView>(form, "tvUpdates");
+                Assert.Contains((UpdateItem)tree.Nodes[0].Nodes[0].Tag, ((UpdateList)combo.SelectedItem).Updates.Values.SelectMany(u => u));
             }
             // The list is now current: selecting it raises no prompt.
             using (App.OnDialog("MessageBoxForm", dialog => { prompts++; dialog.Close(); }))

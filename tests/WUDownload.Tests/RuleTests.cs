@@ -1,5 +1,10 @@
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using Xunit;
 
@@ -27,6 +32,60 @@ namespace WUDownload.Tests
             Assert.False(new LorrevelUpdateList(Write("Windows10-x64.ul", forum)).CheckVersion());
             // An .xml list missing from the version file counts as newer.
             Assert.True(new WHDUpdateList(Write("Windows10-x64.xml", File.ReadAllText(Path.Combine(App.StubData, "Windows7-x64.xml")))).CheckVersion());
+        }
+
+        /// <summary>
+        /// Answers every request that reaches it as a proxy with the given page.
+        /// </summary>
+        static TcpListener Answer(string page)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                        using (TcpClient client = listener.AcceptTcpClient())
+                        {
+                            NetworkStream stream = client.GetStream();
+                            StreamReader reader = new StreamReader(stream);
+                            while (reader.ReadLine().Length != 0) { }
+                            byte[] body = Encoding.UTF8.GetBytes(page);
+                            byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + body.Length +
+                                "\r\nSet-Cookie: bb_sessionhash=x; path=/\r\nConnection: close\r\n\r\n");
+                            stream.Write(head, 0, head.Length);
+                            stream.Write(body, 0, body.Length);
+                        }
+                }
+                catch (SocketException)
+                {
+                }
+            }) { IsBackground = true }.Start();
+            return listener;
+        }
+
+        [Fact]
+        public void AForumPageWithoutThePostIsNoNewVersionAndNoDownload()
+        {
+            using (WUForm form = App.Start("Windows7-x64.ul"))
+            {
+                // The forum page's layout has changed: it holds neither the post nor the attachments.
+                TcpListener forum = Answer("<html><body><p>This thread has moved.</p></body></html>");
+                IWebProxy proxy = WebRequest.DefaultWebProxy;
+                WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)forum.LocalEndpoint).Port);
+                try
+                {
+                    Assert.False(((UpdateList)App.Get<ComboBox>(form, "cboUpdateList").SelectedItem).CheckVersion());
+                    App.SystemCommand(form, "DownloadAllSteveIndex");
+                    Assert.Equal(new[] { "Windows7-x64.ul" }, Directory.GetFiles(App.ListFolder).Select(Path.GetFileName));
+                }
+                finally
+                {
+                    WebRequest.DefaultWebProxy = proxy;
+                    forum.Stop();
+                }
+            }
         }
 
         [Fact]
