@@ -65,7 +65,7 @@ namespace WUDownload
             string folder = parameters.RootFolder;
             if (parameters.UseCategoryFolder)
             {
-                folder = Path.Combine(folder, parameters.Categoires[item.Category]);
+                folder = Path.Combine(folder, parameters.Categories[item.Category]);
                 if (String.IsNullOrEmpty(item.SubFolder) == false)
                     folder = Path.Combine(folder, item.SubFolder);
             }

@@ -32,7 +32,7 @@ namespace WUDownload
 		public string RootFolder { get; set; }
 		public bool UseCategoryFolder { get; set; }
 		public bool ForceDownload { get; set; }
-		public Dictionary<int, string> Categoires { get; set; }
+		public Dictionary<int, string> Categories { get; set; }
 		public bool UseProxy { get; set; }
 		public bool UseAuthentication { get; set; }
 		public bool UseServerTime { get; set; }

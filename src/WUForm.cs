@@ -354,7 +354,7 @@ namespace WUDownload
             // DownloadParameters.Current is shared state. The root folder and categories must be
             // set before DownloadForm is created.
             DownloadParameters.Current.RootFolder = folder;
-            DownloadParameters.Current.Categoires = updateList.Categories;
+            DownloadParameters.Current.Categories = updateList.Categories;
 
             DownloadForm frm = new DownloadForm(this, updateList, GetSelectedNodes());
             // The main form stays hidden while downloading, and frm_FormClosed shows it again.
