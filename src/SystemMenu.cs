@@ -23,7 +23,6 @@ namespace WUDownload
         // This section defines the values of the identifiers for the menu items
         // that appear on the system menu.
 
-        SystemCommand sysCommand;
         uint CurrentIndex = 0;
 
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
@@ -58,18 +57,7 @@ namespace WUDownload
         public delegate void SystemCommand(uint MenuID);
 
         // "Notification" events.
-        public event SystemCommand Notify {
-            // Lock-free subscription: if another thread changed the delegate between the read and
-            // the swap, the combine is retried on the new value.
-            add { for (; ; ) { SystemCommand a0 = this.sysCommand;
-                SystemCommand a1 = (SystemCommand)System.Delegate.Combine(a0, value);
-                if ((object)System.Threading.Interlocked.CompareExchange<SystemCommand>(ref this.sysCommand, a1, a0) == (object)a0) break;
-            } }
-            remove { for (; ; ) { SystemCommand a0 = this.sysCommand;
-                SystemCommand a1 = (SystemCommand)System.Delegate.Remove(a0, value);
-                if ((object)System.Threading.Interlocked.CompareExchange<SystemCommand>(ref this.sysCommand, a1, a0) == (object)a0) break;
-            } }
-        }         
+        public event SystemCommand Notify;
 
         [Flags]
         public enum MenuFlags : uint {
@@ -104,10 +92,10 @@ namespace WUDownload
 
             if (systemMenu != IntPtr.Zero)
             {
-                if ((CurrentIndex) == 0)
-                    AppendMenu(systemMenu, MenuFlags.MF_SEPARATOR, (uint)(BaseCommandId + ++CurrentIndex), String.Empty);
+                if (CurrentIndex == 0)
+                    AppendMenu(systemMenu, MenuFlags.MF_SEPARATOR, BaseCommandId + ++CurrentIndex, String.Empty);
 
-                id = (uint)(BaseCommandId + ++CurrentIndex);
+                id = BaseCommandId + ++CurrentIndex;
                 AppendMenu(systemMenu, MenuFlags.MF_STRING, id, caption);
             }
 
@@ -127,8 +115,8 @@ namespace WUDownload
                 {
                     // The user selected a custom menu item. Raise the 
                     // menu event to notify the consumers.
-                    if (sysCommand != null)
-                        sysCommand((uint)Msg.WParam.ToInt32());
+                    if (Notify != null)
+                        Notify((uint)wParam.ToInt32());
                 }
             }
 
