@@ -83,7 +83,7 @@ namespace WUDownload
                 {
                     for (int i = 0; i < cboUpdateList.Items.Count; i++)
                     { 
-                        if (cboUpdateList.Items[i].ToString().Equals(Settings.Default.SelectedUpateList, StringComparison.OrdinalIgnoreCase) == true)
+                        if (cboUpdateList.Items[i].ToString().Equals(Settings.Default.SelectedUpateList, StringComparison.OrdinalIgnoreCase))
                         {
                             index = i;
                             break;
@@ -171,7 +171,7 @@ namespace WUDownload
 
         private void SetFormLocation()
         {
-            System.Configuration.SettingsPropertyValue p = Settings.Default.PropertyValues["FormLocation"];
+            SettingsPropertyValue p = Settings.Default.PropertyValues["FormLocation"];
             // On first run there is no saved location, and the designer location is kept
             // (StartPosition is Manual).
             if (p.PropertyValue == null)
@@ -204,10 +204,10 @@ namespace WUDownload
             {
                 return;
             }
-            if(cbDownloadUpdates.Checked == true)
+            if(cbDownloadUpdates.Checked)
             {
                 bool newVersion = list.CheckVersion();
-                if (newVersion == true)
+                if (newVersion)
                 {
                     using (CenterDialog cd = new CenterDialog(this))
                     {
@@ -215,7 +215,7 @@ namespace WUDownload
                         if (dr == DialogResult.Yes)
                         {
                             DownloadListBase listBase = list.GetDownloadClass();
-                            if (listBase.GetUpdateURL() == true)
+                            if (listBase.GetUpdateURL())
                             {
                                 UpdateList newList = listBase.Download();
                                 if (newList != null)
@@ -237,12 +237,12 @@ namespace WUDownload
             {
                 // A category gets a node only when it also has an entry in Updates. Categories
                 // without updates are not shown.
-                if ((list.Categories.ContainsKey(entry.Key) == true) && (list.Updates.ContainsKey(entry.Key) == true))
+                if (list.Categories.ContainsKey(entry.Key) && list.Updates.ContainsKey(entry.Key))
                 {
                     List<UpdateItem> updateList = list.Updates[entry.Key];
                     // The count covers every item in the category, including untitled items that
                     // are skipped below. For example, 12 items give "Security (12)".
-                    TreeNode treeNode = new TreeNode(entry.Value + " (" + updateList.Count().ToString() + ")");
+                    TreeNode treeNode = new TreeNode(entry.Value + " (" + updateList.Count + ")");
                     foreach (UpdateItem item in updateList)
                     {
                         String title = item.Title;
@@ -250,7 +250,7 @@ namespace WUDownload
                         // downloaded.
                         if (title != null && title.Length != 0)
                         {
-                            if (cbDates.Checked == true && item.PublishDate.Length != 0)
+                            if (cbDates.Checked && item.PublishDate.Length != 0)
                             {
                                 title = title + " [" + item.PublishDate + "]";
                             }
@@ -340,7 +340,7 @@ namespace WUDownload
             String folder = this.txtFolder.Text;
             UpdateList updateList = cboUpdateList.SelectedItem as UpdateList;
 
-            if (cbProduct.Checked == true)
+            if (cbProduct.Checked)
             {
                 folder = Path.Combine(folder, updateList.FolderName);
             }
@@ -423,56 +423,38 @@ namespace WUDownload
                 dl.DownloadAll();
                 this.UpdateLists = new UpdateLists(cboUpdateList);
             }
-            else
+            else if (MenuID == DownloadIndex)
             {
-                if (MenuID == DownloadIndex)
-                {
-                    DownloadUpdateList dl = new DownloadUpdateList();
-                    dl.GetDownloadLists();
-                    dl.DownloadExisting();
-                    this.UpdateLists = new UpdateLists(cboUpdateList);
-                }
-                else
-                {
-                    if (MenuID == DownloadAllSteveIndex)
-                    {
-                        DownloadLorrevelUpdateList dl = new DownloadLorrevelUpdateList();
-                        dl.DownloadAll();
-                        this.UpdateLists = new UpdateLists(cboUpdateList);
-                    }
-                    else
-                    {
-                        if (MenuID == DownloadSteveIndex)
-                        {
-                            DownloadLorrevelUpdateList dl = new DownloadLorrevelUpdateList();
-                            dl.DownloadExisting();
-                            this.UpdateLists = new UpdateLists(cboUpdateList);
-                        }
-                        else
-                        {
-                            if (MenuID == ImportWHDIndex)
-                            {
-                                ImportWHDList();
-                            }
-                            else
-                            {
-                                if (MenuID == DownloadAllWHDIndex)
-                                {
-                                    DownloadWHDUpdateList dl = new DownloadWHDUpdateList();
-                                    dl.DownloadAll();
-                                }
-                                else
-                                {
-                                    if (MenuID == DownloadWHDIndex)
-                                    {
-                                        DownloadWHDUpdateList dl = new DownloadWHDUpdateList();
-                                        dl.DownloadExisting();
-                                    }
-                                }
-                            }
-                        }
-                    }
-                }
+                DownloadUpdateList dl = new DownloadUpdateList();
+                dl.GetDownloadLists();
+                dl.DownloadExisting();
+                this.UpdateLists = new UpdateLists(cboUpdateList);
+            }
+            else if (MenuID == DownloadAllSteveIndex)
+            {
+                DownloadLorrevelUpdateList dl = new DownloadLorrevelUpdateList();
+                dl.DownloadAll();
+                this.UpdateLists = new UpdateLists(cboUpdateList);
+            }
+            else if (MenuID == DownloadSteveIndex)
+            {
+                DownloadLorrevelUpdateList dl = new DownloadLorrevelUpdateList();
+                dl.DownloadExisting();
+                this.UpdateLists = new UpdateLists(cboUpdateList);
+            }
+            else if (MenuID == ImportWHDIndex)
+            {
+                ImportWHDList();
+            }
+            else if (MenuID == DownloadAllWHDIndex)
+            {
+                DownloadWHDUpdateList dl = new DownloadWHDUpdateList();
+                dl.DownloadAll();
+            }
+            else if (MenuID == DownloadWHDIndex)
+            {
+                DownloadWHDUpdateList dl = new DownloadWHDUpdateList();
+                dl.DownloadExisting();
             }
         }
 
@@ -506,7 +488,7 @@ namespace WUDownload
         {
             // Only second-level nodes are collected. A checked category node contributes nothing
             // by itself.
-            List<UpdateItem> cn = new List<UpdateItem>();
+            List<UpdateItem> selected = new List<UpdateItem>();
 
             foreach (TreeNode node in this.tvUpdates.Nodes)
             {
@@ -517,12 +499,12 @@ namespace WUDownload
                         if (subNode.Checked)
                         {
                             UpdateItem item = subNode.Tag as UpdateItem;
-                            cn.Add(item);
+                            selected.Add(item);
                         }
                     }
                 }
             }
-            return cn;
+            return selected;
         }
 
         private void EnableDownloadButton()
@@ -600,10 +582,10 @@ namespace WUDownload
                 }
                 // Imported lists are copied into a fixed folder under the local application data
                 // folder. CreateDirectory also creates any missing parent folders.
-                String sourceFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Obsatra Corporation\\Windows Updates Downloader");
-                if (Directory.Exists(sourceFolder) == false)
+                String listFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Obsatra Corporation\\Windows Updates Downloader");
+                if (Directory.Exists(listFolder) == false)
                 {
-                    Directory.CreateDirectory(sourceFolder);
+                    Directory.CreateDirectory(listFolder);
                 }
                 foreach(String filename in dlg.FileNames)
                 {
@@ -612,7 +594,7 @@ namespace WUDownload
                     // Each list is added from the chosen file before the copy, and Refresh runs
                     // once after all files are processed.
                     this.UpdateLists.AddList(list);
-                    String newFilename = Path.Combine(sourceFolder, fInfo.Name);
+                    String newFilename = Path.Combine(listFolder, fInfo.Name);
                     // A file with the same name already in the folder is overwritten.
                     File.Copy(fInfo.FullName, newFilename, true);
                 }
