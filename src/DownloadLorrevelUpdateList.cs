@@ -15,9 +15,9 @@ namespace WUDownload
 		{
 		}
 
-		public DownloadLorrevelUpdateList(string FileName,string ulFileName)
+		public DownloadLorrevelUpdateList(string fileName,string ulFileName)
 		{
-			DownloadFileName = FileName;
+			DownloadFileName = fileName;
 			UpdateListFileName = ulFileName;
 		}
 
@@ -89,20 +89,20 @@ namespace WUDownload
 						int index = 0;
 							while (index >= 0) {
 								count = cookiesStr.IndexOf ("path=", index);
-								int count2 = cookiesStr.IndexOf (',', count);
-								string cook;
-								if (count2 > 0) {
-									cook = cookiesStr.Substring (index, count2 - index);
-									index = count2 + 1;
+								int comma = cookiesStr.IndexOf (',', count);
+								string cookie;
+								if (comma > 0) {
+									cookie = cookiesStr.Substring (index, comma - index);
+									index = comma + 1;
 								} else {
-									cook = cookiesStr.Substring (index);
+									cookie = cookiesStr.Substring (index);
 									index = -1;
 								}
 
-								string[] cok = cook.Split (new char[] { ';' });
+								string[] parts = cookie.Split (new char[] { ';' });
 
-								string[] ss = cok [0].Split (new char[] { '=' });
-							Cookie c = new Cookie(ss[0],ss[1]);
+								string[] nameValue = parts [0].Split (new char[] { '=' });
+							Cookie c = new Cookie(nameValue[0],nameValue[1]);
 							cookies.Add(new Uri("http://forums.mydigitallife.info"),c);
 							}
 
@@ -117,36 +117,36 @@ namespace WUDownload
 						long length = memoStream.Length;
 						memoStream.Seek (0, SeekOrigin.Begin);
 						byte[] bytes = memoStream.GetBuffer ();
-						string fdr = System.Text.Encoding.UTF8.GetString (bytes, 0, (int)length).Trim ();
+						string page = System.Text.Encoding.UTF8.GetString (bytes, 0, (int)length).Trim ();
 						memoStream.Close ();
 
-						int startIndex = fdr.IndexOf ("<div class=\"content hasad\">");
-						int endIndex = fdr.IndexOf ("<div class=\"after_content\">", startIndex);
+						int startIndex = page.IndexOf ("<div class=\"content hasad\">");
+						int endIndex = page.IndexOf ("<div class=\"after_content\">", startIndex);
 
-						string dld = fdr.Substring (startIndex, endIndex - startIndex);
+						string content = page.Substring (startIndex, endIndex - startIndex);
 
-						startIndex = dld.IndexOf ("<fieldset class=\"postcontent\">");
-						endIndex = dld.IndexOf ("</fieldset>", startIndex);
+						startIndex = content.IndexOf ("<fieldset class=\"postcontent\">");
+						endIndex = content.IndexOf ("</fieldset>", startIndex);
 
-						string dlds = dld.Substring (startIndex, endIndex - startIndex + "</fieldset>".Length); 
+						string post = content.Substring (startIndex, endIndex - startIndex + "</fieldset>".Length); 
 
-						List<Tuple<string,string>> tupieses = new List<Tuple<string, string>> ();
+						List<Tuple<string,string>> links = new List<Tuple<string, string>> ();
 
-						startIndex = dlds.IndexOf ("<a");
+						startIndex = post.IndexOf ("<a");
 						while (startIndex >= 0) {
-							endIndex = dlds.IndexOf ("</a>", startIndex);
-							string sds = dlds.Substring (startIndex, endIndex - startIndex + 4);
-							XElement xEle = XElement.Parse (sds);
-							string text = xEle.Value;
-							string url = xEle.Attribute ("href").Value;
-							tupieses.Add (new Tuple<string,string> (text, url));
-							startIndex = dlds.IndexOf ("<a", endIndex + 4);
+							endIndex = post.IndexOf ("</a>", startIndex);
+							string anchor = post.Substring (startIndex, endIndex - startIndex + 4);
+							XElement link = XElement.Parse (anchor);
+							string text = link.Value;
+							string url = link.Attribute ("href").Value;
+							links.Add (new Tuple<string,string> (text, url));
+							startIndex = post.IndexOf ("<a", endIndex + 4);
 						}
 
-						for (int ik = 0; ik < tupieses.Count; ik++) {
-							if(all || DownloadFileName == null || DownloadFileName.Equals(tupieses[ik].Item1,StringComparison.OrdinalIgnoreCase))
+						for (int i = 0; i < links.Count; i++) {
+							if(all || DownloadFileName == null || DownloadFileName.Equals(links[i].Item1,StringComparison.OrdinalIgnoreCase))
 							{
-								this.Download (tupieses [ik].Item1, "http://forums.mydigitallife.info/" + tupieses [ik].Item2,all);
+								this.Download (links [i].Item1, "http://forums.mydigitallife.info/" + links [i].Item2,all);
 							}
 						}
 					}
@@ -192,7 +192,6 @@ namespace WUDownload
 
 								memoStream.Seek (0, SeekOrigin.Begin);
 								memoStream.Capacity = (int)sizeOfStream;
-								byte[] fileBytes = memoStream.GetBuffer ();
 
 								string SavePlace = Path.Combine(
 									Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData), 
