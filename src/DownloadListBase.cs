@@ -1,6 +1,3 @@
-using SevenZip;
-using System.IO.Compression;
-
 namespace WUDownload
 {
 	public class DownloadListBase

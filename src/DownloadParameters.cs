@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.Collections.Generic;
-using SevenZip;
 
 namespace WUDownload
 {
@@ -62,8 +61,6 @@ namespace WUDownload
 
 					if(UseAuthentication && !String.IsNullOrEmpty(ProxyUserName))
 					{
-						string user = ProxyUserName;
-
 						string password = String.Empty;
 
 						if(!String.IsNullOrEmpty(ProxyPassword))
@@ -71,7 +68,7 @@ namespace WUDownload
 							password = ProxyPassword;
 						}
 
-						customProxy.Credentials = new NetworkCredential(user, password);
+						customProxy.Credentials = new NetworkCredential(ProxyUserName, password);
 					}
 					proxy = customProxy;
 				}

@@ -156,12 +156,10 @@ namespace WUDownload
 
 		public void DownloadExisting()
 		{
-			string UpdatePath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Obsatra Corporation\Windows Updates Downloader");
-			string fn;
+			string UpdatePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Obsatra Corporation\Windows Updates Downloader");
 			foreach (KeyValuePair<string, string> pair in UpdateLists)
 			{
-				fn = pair.Key;
-				fn = Path.GetFileNameWithoutExtension(fn) + ".ul";
+				string fn = Path.GetFileNameWithoutExtension(pair.Key) + ".ul";
 				if (File.Exists(Path.Combine(UpdatePath, fn)))
 				{
 					this.Download(pair.Value);
@@ -211,22 +209,19 @@ namespace WUDownload
 					long len = ms.Length;
 					ms.Seek(0, SeekOrigin.Begin);
 					ms.Capacity = (int)len;
-					byte [] b =  ms.GetBuffer();
 
 					string fileName = string.Empty;
 					using (ZipArchive archive = new ZipArchive(ms))
 					{
-						System.Collections.ObjectModel.ReadOnlyCollection<ZipArchiveEntry> entries = archive.Entries;
-
-						string UpdatePath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Obsatra Corporation\Windows Updates Downloader");
+						string UpdatePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Obsatra Corporation\Windows Updates Downloader");
 						if (!Directory.Exists(UpdatePath))
 							Directory.CreateDirectory(UpdatePath);
-						string basePath = System.IO.Path.GetFullPath(UpdatePath);
-						if (!basePath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
-							basePath += System.IO.Path.DirectorySeparatorChar;
-						foreach (ZipArchiveEntry entry in entries)
+						string basePath = Path.GetFullPath(UpdatePath);
+						if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString()))
+							basePath += Path.DirectorySeparatorChar;
+						foreach (ZipArchiveEntry entry in archive.Entries)
 						{
-							string target = System.IO.Path.GetFullPath(System.IO.Path.Combine(UpdatePath, entry.FullName));
+							string target = Path.GetFullPath(Path.Combine(UpdatePath, entry.FullName));
 							if (!target.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
 								continue;
 							fileName = target;

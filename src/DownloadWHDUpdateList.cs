@@ -100,7 +100,6 @@ namespace WUDownload
 
                     archive.Seek(0, SeekOrigin.Begin);
                     archive.Capacity = (int)length;
-                    archive.GetBuffer();
 
                     string folderpath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
                         "Obsatra Corporation\\Windows Updates Downloader");

@@ -14,7 +14,7 @@ namespace WUDownload
     {
         public UpdateList()
         {
-            // For the DownloadWHDUpdateList class only
+            // For the WHDUpdateList class only
         }
 
         /// <summary>
@@ -71,8 +71,8 @@ namespace WUDownload
             if (name.Length != 0)
                 name.Append(" ");
 
-            string n = ul.Attribute(attributeName).Value;
-            if (upperCase == true)
+            string n = a.Value;
+            if (upperCase)
                 n = n.ToUpper();
 
             name.Append(n);
@@ -191,27 +191,27 @@ namespace WUDownload
                 {
                     // We will read data via the response stream
                     var responseStream = response.GetResponseStream();
-                    var archive = new MemoryStream();
+                    var content = new MemoryStream();
                     var buffer = new byte[1024];
                     var bytesRead = responseStream.Read(buffer, 0, buffer.Length);
 
                     while (bytesRead > 0)
                     {
-                        archive.Write(buffer, 0, bytesRead);
+                        content.Write(buffer, 0, bytesRead);
                         bytesRead = responseStream.Read(buffer, 0, buffer.Length);
                     }
 
                     response.Close();
                     responseStream.Close();
 
-                    long length = archive.Length;
+                    long length = content.Length;
 
                     // Extract the version
-                    archive.Seek(0, SeekOrigin.Begin);
-                    byte[] buf = archive.GetBuffer();
+                    content.Seek(0, SeekOrigin.Begin);
+                    byte[] buf = content.GetBuffer();
                     string version = Encoding.ASCII.GetString(buf, 0, (int)length).Trim();
 
-                    archive.Close();
+                    content.Close();
 
                     // The service answers with the literal body "404" when it has no entry for
                     // this list.
@@ -287,32 +287,32 @@ namespace WUDownload
                 {
                     // We will read data via the response stream
                     var responseStream = response.GetResponseStream();
-                    var archive = new MemoryStream();
+                    var content = new MemoryStream();
                     var buffer = new byte[1024];
                     var bytesRead = responseStream.Read(buffer, 0, buffer.Length);
 
                     while (bytesRead > 0)
                     {
-                        archive.Write(buffer, 0, bytesRead);
+                        content.Write(buffer, 0, bytesRead);
                         bytesRead = responseStream.Read(buffer, 0, buffer.Length);
 
                         // Reading stops once more than 27648 bytes (27 × 1024) are buffered, so
                         // the post must begin within roughly that much of the page.
-                        if (archive.Length > 27648)
+                        if (content.Length > 27648)
                             break;
                     }
 
                     response.Close();
                     responseStream.Close();
 
-                    long length = archive.Length;
+                    long length = content.Length;
 
                     // Extract the version
-                    archive.Seek(0, SeekOrigin.Begin);
-                    byte[] buf = archive.GetBuffer();
+                    content.Seek(0, SeekOrigin.Begin);
+                    byte[] buf = content.GetBuffer();
                     string version = Encoding.UTF8.GetString(buf, 0, (int)length).Trim();
 
-                    archive.Close();
+                    content.Close();
 
                     if (version == "404")
                         return false;  //Page was not found
